@@ -5,6 +5,7 @@ using System.Net.Http;
 using System.Text;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using PeldeLio.IndexEvalSystem.Model;
 
 namespace PeldeLio.IndexEvalSystem
 {
@@ -40,8 +41,13 @@ namespace PeldeLio.IndexEvalSystem
         /// <param name="doc">要存入的对象</param>
         public void CreateOrUpdateTable<T>(string tableName, T doc)
         {           
-            string json = JsonConvert.SerializeObject(doc);
-            Update(tableName, doc);
+            JObject json = JObject.FromObject(doc);
+            HttpResponseMessage current = Read(tableName);
+            if (current.IsSuccessStatusCode)
+            {
+                json["_rev"] = GetString("_rev", current);
+            }
+            Update(tableName, json);
         }
 
         /// <summary>
@@ -62,6 +68,24 @@ namespace PeldeLio.IndexEvalSystem
             catch(Exception ex)
             {
                 return default(T) == null ? new T() : default(T);
+            }
+        }
+
+        /// <summary>
+        /// 从列表中移除指定表格，并删除该表格
+        /// </summary>
+        /// <param name="listName">列表名</param>
+        /// <param name="tableName">表名</param>
+        public void DeleteTable(string listName, string tableName)
+        {
+            Tables tables = ReadTable<Tables>(listName);
+            tables.List.RemoveAll(t => t.Name == tableName);
+            CreateOrUpdateTable<Tables>(listName, tables);
+
+            HttpResponseMessage current = Read(tableName);
+            if (current.IsSuccessStatusCode)
+            {
+                Delete(tableName, GetString("_rev", current));
             }
         }
         #endregion
@@ -130,7 +154,11 @@ namespace PeldeLio.IndexEvalSystem
         {
             var client = new HttpClient(handler);
 
-            client.BaseAddress = new Uri(string.Format("https://{0}.cloudant.com/{1}/", user, database));
+            // 设置了环境变量 CLOUDANT_URL 时连接该地址（如本机的替身服务）
+            string url = Environment.GetEnvironmentVariable("CLOUDANT_URL");
+            client.BaseAddress = url == null
+                ? new Uri(string.Format("https://{0}.cloudant.com/{1}/", user, database))
+                : new Uri(string.Format("{0}/{1}/", url.TrimEnd('/'), database));
 
             return client;
         }

@@ -4,9 +4,6 @@ using System.Windows;
 using PeldeLio.IndexEvalSystem.Common;
 using PeldeLio.IndexEvalSystem.Model;
 using Newtonsoft.Json;
-using WPF.SphinX.Utility.Data;
-using WPF.SphinX.Utility.Ioc;
-using WPF.SphinX.Utility.Utils;
 
 
 namespace PeldeLio.IndexEvalSystem.ViewModel
@@ -98,9 +95,7 @@ namespace PeldeLio.IndexEvalSystem.ViewModel
 
             if (this.TableName != null)
             {
-                string evaluationTable = WPF.SphinX.Utility.Ioc.IocManager<IJsonReader>.Instance.Load(string.Format("{0}{1}.json",
-                        Consts.EvaluationTablesPath, this.TableName));
-                EvaluationQuotaDTO evaluationModel = (EvaluationQuotaDTO)JsonConvert.DeserializeObject(evaluationTable, typeof(EvaluationQuotaDTO));
+                EvaluationQuotaDTO evaluationModel = Consts.CloudantHelper.ReadTable<EvaluationQuotaDTO>(this.TableName);
 
                 foreach (var item in evaluationModel.Quota)
                 {
@@ -148,13 +143,18 @@ namespace PeldeLio.IndexEvalSystem.ViewModel
             }
 
             Consts.CloudantHelper.CreateOrUpdateTable<EvaluationQuotaDTO>(this.TableName, evaluationModel);
+
+            var tables = Consts.CloudantHelper.ReadTable<Tables>("tables");
+            if (!tables.List.Exists(t => t.Name == this.TableName))
+            {
+                tables.List.Add(new TableModel() { Name = this.TableName });
+                Consts.CloudantHelper.CreateOrUpdateTable<Tables>("tables", tables);
+            }
         }
 
         internal void DeleteTable()
         {
-
-            FileHelper.DeleteFile(string.Format("{0}{1}.json", Consts.EvaluationTablesPath, this.TableName));
-            
+            Consts.CloudantHelper.DeleteTable("tables", this.TableName);
         }
 
         #region IDataErrorInfo成员

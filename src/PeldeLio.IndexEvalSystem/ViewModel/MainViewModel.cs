@@ -1,11 +1,9 @@
-using PeldeLio.IndexEvalSystem.Common.Consts;
+using PeldeLio.IndexEvalSystem.Common;
 using PeldeLio.IndexEvalSystem.Model;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using WPF.SphinX.Utility.Utils;
-using WPF.SphinX.Utility.Xml;
 
 namespace PeldeLio.IndexEvalSystem.ViewModel
 {
@@ -21,7 +19,7 @@ namespace PeldeLio.IndexEvalSystem.ViewModel
 
         public void LoadResult()
         {
-            var rs = CloudantHelper.ReadTable<Tables>("results");
+            var rs = Consts.CloudantHelper.ReadTable<Tables>("results");
             if (rs == null || rs.List == null)
                 return;
 
@@ -34,7 +32,7 @@ namespace PeldeLio.IndexEvalSystem.ViewModel
 
         public void LoadTable()
         {
-            var rs = CloudantHelper.ReadTable<Tables>("tables");
+            var rs = Consts.CloudantHelper.ReadTable<Tables>("tables");
             this.TableNames = new ObservableCollection<TableModel>();
             foreach (var item in rs.List)
             {
@@ -86,13 +84,13 @@ namespace PeldeLio.IndexEvalSystem.ViewModel
 
         internal void DeleteEvalTable(string tableName)
         {
-            FileHelper.DeleteFile(string.Format(@"{0}{1}.json", Consts.EvaluationTablesPath, tableName));
+            new EvalTableEditViewModel() { TableName = tableName }.DeleteTable();
             LoadTable();
         }
 
         internal void DeleteResultTable(string tableName)
         {
-            FileHelper.DeleteFile(string.Format(@"{0}{1}.json", Consts.EvaluationResultsPath, tableName));
+            Consts.CloudantHelper.DeleteTable("results", tableName);
             LoadResult();
         }
     }

@@ -1,12 +1,14 @@
-using PeldeLio.IndexEvalSystem.Common.Consts;
+using Microsoft.Win32;
+using MiniExcelLibs;
+using PeldeLio.IndexEvalSystem.Common;
 using PeldeLio.IndexEvalSystem.Model;
 using PeldeLio.IndexEvalSystem.ViewModel;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
-using WPF.SphinX.Utility.Utils;
 using WPF.SphinX.Utility.Xml;
 
 namespace PeldeLio.IndexEvalSystem.View
@@ -64,12 +66,12 @@ namespace PeldeLio.IndexEvalSystem.View
         {
             var evalName = string.Format("{0}_{1}_{2}", VM.EvaluationModel.TableName, VM.EvaluationModel.EvaluationIndex, DateTime.Parse(VM.EvaluationModel.EvaluationTime).ToShortDateString().Replace("/", ""));
 
-            CloudantHelper.CreateOrUpdateTable<EvaluationModel>(evalName, VM.EvaluationModel);
+            Consts.CloudantHelper.CreateOrUpdateTable<EvaluationModel>(evalName, VM.EvaluationModel);
 
-            var tables = CloudantHelper.ReadTable<Tables>("results");
+            var tables = Consts.CloudantHelper.ReadTable<Tables>("results");
             tables.List.Add(new TableModel() { Name = evalName });
 
-            CloudantHelper.CreateOrUpdateTable<Tables>("results", tables);
+            Consts.CloudantHelper.CreateOrUpdateTable<Tables>("results", tables);
         }
 
         private void SaveModel()
@@ -87,6 +89,32 @@ namespace PeldeLio.IndexEvalSystem.View
             evalResult.Add(item);
 
             XmlFactory.GetInstance(Consts.EvaluationResultModelPath).Set(VM.EvaluationModel.TableName, evalResult);
+        }
+
+        /// <summary>
+        /// 导出考核结果到用户选择的 Excel 文件
+        /// </summary>
+        private void ExportToExcel()
+        {
+            var dialog = new SaveFileDialog() { Filter = "Excel 文件|*.xlsx", FileName = VM.EvaluationModel.TableName };
+            if (dialog.ShowDialog() != true)
+            {
+                return;
+            }
+
+            var model = VM.EvaluationModel;
+            var sheets = new Dictionary<string, object>();
+            sheets["评价指标"] = model.QuotoList.Select(q => new { 类型权重 = q.TypeAndWeight, 指标 = q.Name, 权重 = q.Weight, 得分 = q.Score });
+            sheets["评价信息"] = new[]
+            {
+                new
+                {
+                    评价时间 = model.EvaluationTime, 评价期数 = model.EvaluationIndex, 本期得分 = model.EvaluationScore, 平均得分 = model.EvaluationAverageScore,
+                    扣分说明 = model.PointsDeductionDescription, 关键事件说明 = model.KeyEventDescription, 其他说明 = model.OtherDescription,
+                    服务方负责人 = model.ServerBossSign, 服务方签字时间 = model.ServerBossSignTime, 客户方负责人 = model.ClientBossSign, 客户方签字时间 = model.ClientBossSignTime
+                }
+            };
+            MiniExcel.SaveAs(dialog.FileName, sheets, overwriteFile: true);
         }
 
         public EvalResultInputViewModel VM;
