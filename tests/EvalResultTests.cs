@@ -66,6 +66,22 @@ namespace PeldeLio.IndexEvalSystem.Tests
         }
 
         [Fact]
+        public void CalculateFormula_ReplacesEachParameterByItsValue()
+        {
+            var quota = new QuotaDTO()
+            {
+                Formula = "a*100/ab",
+                Parameter = new List<ParameterDTO>()
+                {
+                    new ParameterDTO() { Name = "a", Value = "3" },
+                    new ParameterDTO() { Name = "ab", Value = "4" }
+                }
+            };
+
+            Assert.Equal(75.0, Convert.ToDouble(new EvalResultInputViewModel().CalculateFormula(quota)));
+        }
+
+        [Fact]
         public void ParameterValue_MustBeWholeNumber()
         {
             var p = new ParameterDTO();

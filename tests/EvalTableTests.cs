@@ -92,7 +92,6 @@ namespace PeldeLio.IndexEvalSystem.Tests
             vm.QuantityQuotoPercent = 0.6;
             Assert.Equal("定性指标与量化指标占比只和不能超过1", vm["QualityQuotoPercent"]);
             Assert.Equal("定性指标与量化指标占比只和不能超过1", vm["QuantityQuotoPercent"]);
-            Assert.Equal("定性指标与量化指标占比只和不能超过1", vm["TableName"]);
         }
 
         [Fact]

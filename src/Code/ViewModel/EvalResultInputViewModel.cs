@@ -1,6 +1,8 @@
 using PeldeLio.IndexEvalSystem.Common;
 using PeldeLio.IndexEvalSystem.Model;
 using System;
+using System.Data;
+using System.Linq;
 
 
 
@@ -41,6 +43,21 @@ namespace PeldeLio.IndexEvalSystem.ViewModel
                 item.TypeAndWeight = string.Format("{0}({1})", item.Type, item.Typeweight);
                 evaluationModel.QuotoList.Add(item);
             }
+        }
+
+        /// <summary>
+        /// 计算指标公式的得分：公式中的参数名替换为参数值后求值
+        /// </summary>
+        /// <param name="quota">指标</param>
+        /// <returns>得分</returns>
+        public string CalculateFormula(QuotaDTO quota)
+        {
+            string formula = quota.Formula;
+            foreach (var item in quota.Parameter.OrderByDescending(p => p.Name.Length))
+            {
+                formula = formula.Replace(item.Name, item.Value);
+            }
+            return Convert.ToString(new DataTable().Compute(formula, null));
         }
 
     }
