@@ -104,7 +104,7 @@ namespace PeldeLio.IndexEvalSystem.View
 
             var model = VM.EvaluationModel;
             var sheets = new Dictionary<string, object>();
-            sheets["评价指标"] = model.QuotoList.Select(q => new { 类型权重 = q.TypeAndWeight, 指标 = q.Name, 权重 = q.Weight, 得分 = q.Score });
+            sheets["评价指标"] = model.QuotoList.Select(q => new { 指标类型 = q.TypeAndWeight, 指标名称 = q.Name, 权重 = q.Weight, 得分 = q.Score });
             sheets["评价信息"] = new[]
             {
                 new
