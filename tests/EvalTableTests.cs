@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Net.Http;
 using PeldeLio.IndexEvalSystem.Common;
 using PeldeLio.IndexEvalSystem.Model;
 using PeldeLio.IndexEvalSystem.ViewModel;
@@ -31,6 +32,10 @@ namespace PeldeLio.IndexEvalSystem.Tests
         [Fact]
         public void NewTable_HasEmptyQuotasAndDefaultShares_AndSavedTableIsListed()
         {
+            // 首次启动时还没有 tables 文档
+            Consts.CloudantHelper.DeleteTable("tables", "tables");
+            Assert.Empty(new MainViewModel().TableNames);
+
             var vm = new EvalTableEditViewModel();
             vm.LoadEvaluationTable();
             Assert.Single(vm.QualityQuotoList);
@@ -42,6 +47,10 @@ namespace PeldeLio.IndexEvalSystem.Tests
             SaveNewTable(name);
 
             Assert.Contains(new MainViewModel().TableNames, t => t.Name == name);
+
+            // 服务器拒绝写入（名称以下划线开头）时报错，且不登记到列表
+            Assert.ThrowsAny<HttpRequestException>(() => SaveNewTable("_" + name));
+            Assert.DoesNotContain(new MainViewModel().TableNames, t => t.Name == "_" + name);
         }
 
         [Fact]

@@ -61,13 +61,17 @@ namespace PeldeLio.IndexEvalSystem
             try
             {
                 HttpResponseMessage result = Read(tableName);
+                if (result.StatusCode != HttpStatusCode.NotFound)
+                {
+                    result.EnsureSuccessStatusCode();
+                }
                 string jsonResult = result.Content.ReadAsStringAsync().Result;
 
                 return JsonConvert.DeserializeObject<T>(jsonResult);
             }
             catch(Exception ex)
             {
-                return default(T) == null ? new T() : default(T);
+                throw new HttpRequestException(string.Format("读取 {0} 失败", tableName), ex);
             }
         }
 
@@ -124,6 +128,7 @@ namespace PeldeLio.IndexEvalSystem
         {
             string json = JsonConvert.SerializeObject(doc);
             var result = client.PutAsync(id,new StringContent(json, Encoding.UTF8, "application/json")).Result;
+            result.EnsureSuccessStatusCode();
         }
 
         /// <summary>

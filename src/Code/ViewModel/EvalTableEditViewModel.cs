@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Windows;
 using PeldeLio.IndexEvalSystem.Common;
@@ -145,6 +146,7 @@ namespace PeldeLio.IndexEvalSystem.ViewModel
             Consts.CloudantHelper.CreateOrUpdateTable<EvaluationQuotaDTO>(this.TableName, evaluationModel);
 
             var tables = Consts.CloudantHelper.ReadTable<Tables>("tables");
+            tables.List = tables.List ?? new List<TableModel>();
             if (!tables.List.Exists(t => t.Name == this.TableName))
             {
                 tables.List.Add(new TableModel() { Name = this.TableName });

@@ -28,14 +28,14 @@ namespace PeldeLio.IndexEvalSystem.View
             if (Quoto.Parameter == null)
             {
                 this.Quoto.Parameter = new List<ParameterDTO>();
-                this.Quoto.Parameter.Add(new ParameterDTO());
+                ParameterList.Add(new ParameterDTO());
             }
 
             foreach (var item in this.Quoto.Parameter)
             {
                 var p = new ParameterDTO();
                 p.Name = item.Name;
-                ParameterList.Add(item);
+                ParameterList.Add(p);
             }
 
             this.gcParamter.ItemsSource = ParameterList;

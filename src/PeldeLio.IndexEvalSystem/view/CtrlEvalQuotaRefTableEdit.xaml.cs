@@ -28,12 +28,12 @@ namespace PeldeLio.IndexEvalSystem.View
             if (Quoto.ScoreReferenceTable == null)
             {
                 this.Quoto.ScoreReferenceTable = new List<ScoreReferenceDTO>();
-                Quoto.ScoreReferenceTable.Add(new ScoreReferenceDTO() { Level = "卓越", Score = "100-95" });
-                Quoto.ScoreReferenceTable.Add(new ScoreReferenceDTO() { Level = "优秀", Score = "95-90" });
-                Quoto.ScoreReferenceTable.Add(new ScoreReferenceDTO() { Level = "良好", Score = "90-80" });
-                Quoto.ScoreReferenceTable.Add(new ScoreReferenceDTO() { Level = "一般", Score = "80-70" });
-                Quoto.ScoreReferenceTable.Add(new ScoreReferenceDTO() { Level = "合格", Score = "70-60" });
-                Quoto.ScoreReferenceTable.Add(new ScoreReferenceDTO() { Level = "差", Score = "60分以下" });
+                referenceTable.Add(new ScoreReferenceDTO() { Level = "卓越", Score = "100-95" });
+                referenceTable.Add(new ScoreReferenceDTO() { Level = "优秀", Score = "95-90" });
+                referenceTable.Add(new ScoreReferenceDTO() { Level = "良好", Score = "90-80" });
+                referenceTable.Add(new ScoreReferenceDTO() { Level = "一般", Score = "80-70" });
+                referenceTable.Add(new ScoreReferenceDTO() { Level = "合格", Score = "70-60" });
+                referenceTable.Add(new ScoreReferenceDTO() { Level = "差", Score = "60分以下" });
             }
 
             foreach (var item in this.Quoto.ScoreReferenceTable)
