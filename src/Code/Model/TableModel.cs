@@ -29,7 +29,7 @@ namespace PeldeLio.IndexEvalSystem.Model
     {
         public Tables()
         {
-
+            list = new List<TableModel>();
         }
 
         string rev;

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Windows;
 using PeldeLio.IndexEvalSystem.Common;
@@ -146,7 +145,6 @@ namespace PeldeLio.IndexEvalSystem.ViewModel
             Consts.CloudantHelper.CreateOrUpdateTable<EvaluationQuotaDTO>(this.TableName, evaluationModel);
 
             var tables = Consts.CloudantHelper.ReadTable<Tables>("tables");
-            tables.List = tables.List ?? new List<TableModel>();
             if (!tables.List.Exists(t => t.Name == this.TableName))
             {
                 tables.List.Add(new TableModel() { Name = this.TableName });

@@ -34,9 +34,6 @@ namespace PeldeLio.IndexEvalSystem.ViewModel
         {
             var rs = Consts.CloudantHelper.ReadTable<Tables>("tables");
             this.TableNames = new ObservableCollection<TableModel>();
-            if (rs == null || rs.List == null)
-                return;
-
             foreach (var item in rs.List)
             {
                 this.TableNames.Add(item);

@@ -69,7 +69,6 @@ namespace PeldeLio.IndexEvalSystem.View
             Consts.CloudantHelper.CreateOrUpdateTable<EvaluationModel>(evalName, VM.EvaluationModel);
 
             var tables = Consts.CloudantHelper.ReadTable<Tables>("results");
-            tables.List = tables.List ?? new List<TableModel>();
             tables.List.Add(new TableModel() { Name = evalName });
 
             Consts.CloudantHelper.CreateOrUpdateTable<Tables>("results", tables);
