@@ -228,7 +228,7 @@ namespace PeldeLio.IndexEvalSystem.Model
                 if (Value == null)
                     return null;
                 int intPara = 0;
-                if (columnName == "Value" && !int.TryParse(this.Value.ToString(), out intPara))
+                if (columnName == "Value" && !int.TryParse(this.Value, out intPara))
                 {
                     return "请输入整数";
                 }

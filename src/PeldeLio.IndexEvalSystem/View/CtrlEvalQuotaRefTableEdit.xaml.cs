@@ -38,8 +38,7 @@ namespace PeldeLio.IndexEvalSystem.View
 
             foreach (var item in this.Quoto.ScoreReferenceTable)
             {
-                var p = new ScoreReferenceDTO(item);
-                referenceTable.Add(p);
+                referenceTable.Add(new ScoreReferenceDTO(item));
             }
 
             this.gcReference.ItemsSource = referenceTable;

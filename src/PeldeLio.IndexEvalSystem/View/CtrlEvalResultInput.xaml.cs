@@ -125,7 +125,7 @@ namespace PeldeLio.IndexEvalSystem.View
 
             foreach (var item in VM.EvaluationModel.QuotoList)
             {
-                sum = sum + Convert.ToDouble(item.Score) * Convert.ToDouble(item.Weight) * Convert.ToDouble(item.Typeweight);
+                sum = sum + Convert.ToDouble(item.Score) * item.Weight * item.Typeweight;
             }
 
             VM.EvaluationModel.EvaluationScore = sum;

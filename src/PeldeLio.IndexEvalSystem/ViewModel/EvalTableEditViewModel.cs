@@ -194,7 +194,7 @@ namespace PeldeLio.IndexEvalSystem.ViewModel
                         return "考核项目名称不能为空";
                     }
                 }
-                if ((Convert.ToDouble(this.QuantityQuotoPercent) + Convert.ToDouble(this.QualityQuotoPercent)) > 1)
+                if (this.QuantityQuotoPercent + this.QualityQuotoPercent > 1)
                 {
                     return "定性指标与量化指标占比只和不能超过1";
                 }
