@@ -21,12 +21,12 @@ namespace PeldeLio.IndexEvalSystem
         /// </summary>
         /// <param name="dataBase">数据库名称</param>
         /// <param name="userName">用户名</param>
-        /// <param name="pad">密码</param>
-        public CloudantHelper(string dataBase,string userName,string pad)
+        /// <param name="password">密码</param>
+        public CloudantHelper(string dataBase,string userName,string password)
         {            
             HttpClientHandler handler = new HttpClientHandler()
             {
-                Credentials = new NetworkCredential(userName, pad)
+                Credentials = new NetworkCredential(userName, password)
             };
 
             client = CreateHttpClient(handler, userName, dataBase);
@@ -172,12 +172,12 @@ namespace PeldeLio.IndexEvalSystem
         /// 获取返回的字段内容
         /// </summary>
         /// <param name="propertyName">字段名称</param>
-        /// <param name="creationResponse">结果集</param>
+        /// <param name="response">结果集</param>
         /// <returns></returns>
-        private static string GetString(string propertyName, HttpResponseMessage creationResponse)
+        private static string GetString(string propertyName, HttpResponseMessage response)
         {
             // Get contents of response into a string
-            using (var reader = new StreamReader(creationResponse.Content.ReadAsStreamAsync().Result))
+            using (var reader = new StreamReader(response.Content.ReadAsStreamAsync().Result))
             {
                 JObject json = (JObject)JToken.ReadFrom(new JsonTextReader(reader));
                 return json[propertyName].Value<string>();
