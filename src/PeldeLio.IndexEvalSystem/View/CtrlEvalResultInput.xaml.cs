@@ -159,9 +159,9 @@ namespace PeldeLio.IndexEvalSystem.View
 
         public void DisableInput()
         {
-            this.gb1.IsHitTestVisible = false;
-            this.gb2.IsHitTestVisible = false;
-            this.gb3.IsHitTestVisible = false;
+            this.gbQuota.IsHitTestVisible = false;
+            this.gbDescription.IsHitTestVisible = false;
+            this.gbEvaluationInfo.IsHitTestVisible = false;
         }
     }
 }
